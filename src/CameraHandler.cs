@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CameraHandler : MonoBehaviour
+{
+
+    void Update()
+    {
+        
+    }
+}
