@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ExploderComponent : MonoBehaviour
+{
+	public virtual void onExplosionStarted(Exploder exploder)
+	{
+	}
+}
