@@ -343,6 +343,7 @@ public class GameManager : MonoBehaviour {
 		playerController.playerSpeed = speed;
 		playerController.PlayIdleSound ();
 		playerHeadLight = playerController.GetComponentInChildren<Light>().gameObject;
+		PathManager.Instance.playerTransform = pl.transform;
 		StartCoroutine (CameraSet ());
 		Vector3 temp = new Vector3 (0, 0, playerSpawnPos);
 		pl.transform.position = temp;
