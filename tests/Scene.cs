@@ -22,6 +22,22 @@ public abstract class Scene
 		return screen;
 	}
 
+	protected static string Printed(System.Action action)
+	{
+		var console = System.Console.Out;
+		var printed = new System.IO.StringWriter();
+		System.Console.SetOut(printed);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
 	protected static void Ride() => Play("TapToPlay", "8");
 
 	protected static void Slots(bool free)
