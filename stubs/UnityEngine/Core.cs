@@ -39,8 +39,6 @@ namespace UnityEngine
 			this.name = name;
 			Add(types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
 			Engine.objects.Add(this);
-			foreach (var t in types.Where(t => t != typeof(RectTransform)))
-				AddComponent(t);
 		}
 
 		public Transform transform => (Transform)components[0];

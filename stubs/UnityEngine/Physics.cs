@@ -116,7 +116,7 @@ namespace UnityEngine
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
 		{
 			var d = direction.normalized;
-			var best = new RaycastHit2D { fraction = float.MaxValue };
+			var best = new RaycastHit2D();
 			foreach (var c in Object.FindObjectsOfType<Collider2D>().Where(c => !c.isTrigger))
 			{
 				Vector2 centre = c.transform.position;
@@ -125,7 +125,7 @@ namespace UnityEngine
 				if (inside > 0f && (b > 0f || disc < 0f))
 					continue;
 				float t = inside > 0f ? -b - MathF.Sqrt(disc) : 0f;
-				if (t > distance || t / distance >= best.fraction)
+				if (t > distance || best.collider != null && t / distance >= best.fraction)
 					continue;
 				var point = origin + d * t;
 				best = new RaycastHit2D
@@ -137,8 +137,6 @@ namespace UnityEngine
 					fraction = t / distance,
 				};
 			}
-			if (best.collider == null)
-				best.fraction = 0f;
 			return best;
 		}
 	}
