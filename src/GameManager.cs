@@ -245,7 +245,9 @@ public class GameManager : MonoBehaviour {
 			//resume
 			Time.timeScale = 1;
 			pausePanel.SetActive (false);
-			playerController.StopIdleSound ();
+			if (playerController.IsPlayerStart) {
+				playerController.PlayIdleSound ();
+			}
 		}
 	}
 

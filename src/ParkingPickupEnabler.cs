@@ -10,7 +10,7 @@ public class ParkingPickupEnabler : MonoBehaviour
 
 	private int max = 5;
 
-	void Start()
+	void Awake()
 	{
 		if(isParking)
 		{

@@ -7,6 +7,11 @@ public class ParkingTrigger : MonoBehaviour
 
 	private bool isParked;
 
+	void OnEnable()
+	{
+		isParked = false;
+	}
+
 	void OnCollisionEnter(Collision col)
 	{
 		if(col.gameObject.tag == "Player" && !isParked)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayerCollisionHandler : MonoBehaviour
@@ -6,7 +7,7 @@ public class PlayerCollisionHandler : MonoBehaviour
     public bool isParked;
     public GameObject player;
     int rand;
-    GameObject temp;
+    Queue<GameObject> temp = new Queue<GameObject>();
 
     private void OnCollisionEnter(Collision col)
     {
@@ -41,9 +42,9 @@ public class PlayerCollisionHandler : MonoBehaviour
         }
         else if (col.gameObject.tag == "PathTrigger")
         {
-            // temp holds only the most recent trigger, and each delayed call re-enables whatever
-            // is stored then.
-            temp = col.gameObject;
+            // temp queues the triggers in the order they were hit, and each delayed call
+            // re-enables the oldest one.
+            temp.Enqueue(col.gameObject);
             col.gameObject.SetActive(false);            
             PathGenerator.Instance.SetPath();
             Invoke("EnablePathTrigger",3.0f);           
@@ -51,7 +52,7 @@ public class PlayerCollisionHandler : MonoBehaviour
     }
     void EnablePathTrigger()
     {        
-        temp.SetActive(true);
+        temp.Dequeue().SetActive(true);
     }
 
     void FallAnim()

@@ -190,7 +190,7 @@ public class RideTests : Scene
 	}
 
 	[Fact]
-	public void PathTriggersMoveTheOldestRoadAheadAndSceneryKeepsAheadOfTheNextBike()
+	public void PathTriggersMoveTheOldestRoadAheadWithSlotsThatPayAgainAndSceneryKeepsAheadOfTheNextBike()
 	{
 		Ride();
 		var roads = Object.FindObjectOfType<PathGenerator>().paths;
@@ -209,6 +209,12 @@ public class RideTests : Scene
 		var scenery = Object.FindObjectsOfType<Transform>().Where(t => t.parent == PathManager.Instance.transform).Select(t => t.position.z).ToArray();
 		Assert.All(scenery.Skip(1).Zip(scenery), pair => Assert.Equal(57.661f, pair.First - pair.Second, 2));
 		Assert.True(scenery.Last() > Game.playerController.transform.position.z + 5 * 57.661f);
+
+		while (Game.playerController.transform.position.z < 57.6f * 3 + 21f)
+			Play("0.02");
+		Slots(true);
+		Drift("DriftL");
+		Assert.Equal(2, PlayerPrefs.GetInt("Dollars"));
 	}
 
 	[Fact]
