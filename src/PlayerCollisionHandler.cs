@@ -42,8 +42,6 @@ public class PlayerCollisionHandler : MonoBehaviour
         }
         else if (col.gameObject.tag == "PathTrigger")
         {
-            // temp queues the triggers in the order they were hit, and each delayed call
-            // re-enables the oldest one.
             temp.Enqueue(col.gameObject);
             col.gameObject.SetActive(false);            
             PathGenerator.Instance.SetPath();
