@@ -45,7 +45,7 @@ public class Exploder2D : Exploder
 		{
 			if(rh.rigidbody != null)
 			{
-				rh.rigidbody.AddForceAtPosition(power * Time.deltaTime * testRay.direction / (float)probeCount, rh.point);
+				rh.rigidbody.AddForceAtPosition(power * Time.deltaTime * testRay.direction / probeCount, rh.point);
 
 				estimatedRadius /= 2.0f;
 			}

@@ -296,8 +296,7 @@ public class GameManager : MonoBehaviour {
 		spawnPos = playerPos + 50;
 
 		police = Instantiate (policeCar);
-		Vector3 temp = new Vector3 (0, 0, spawnPos);
-		police.transform.position = temp;
+		police.transform.position = new Vector3 (0, 0, spawnPos);
 		police.transform.rotation = new Quaternion (0, 180, 0, 0);
 		isPolice = true;
 
@@ -347,8 +346,7 @@ public class GameManager : MonoBehaviour {
 		playerHeadLight = playerController.GetComponentInChildren<Light>().gameObject;
 		PathManager.Instance.playerTransform = pl.transform;
 		StartCoroutine (CameraSet ());
-		Vector3 temp = new Vector3 (0, 0, playerSpawnPos);
-		pl.transform.position = temp;
+		pl.transform.position = new Vector3 (0, 0, playerSpawnPos);
 	}
 
 	public IEnumerator CameraSet ()

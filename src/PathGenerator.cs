@@ -25,8 +25,7 @@ public class PathGenerator : MonoBehaviour
 	public void SetPath ()
 	{
 		paths [obj].SetActive (false);
-		float a = roadLength * counter;
-		paths [obj].transform.position = new Vector3 (0, 0, a);
+		paths [obj].transform.position = new Vector3 (0, 0, roadLength * counter);
 		paths [obj].SetActive (true);
 		counter++;
 		obj++;
