@@ -56,7 +56,6 @@ public class GameManager : MonoBehaviour {
 	public Light light;
 	public float changeLightRate, dayNightRate;
 	public GameObject playerHeadLight;
-	float temp;
 	bool isDay = false;
 
 	// Stunt UI
@@ -412,22 +411,22 @@ public class GameManager : MonoBehaviour {
 	{
 		while (this.enabled) {
 			isDay = false;
-			temp = light.intensity;
+			lightIntensity = light.intensity;
 			yield return new WaitForSeconds(dayNightRate);
-			while(temp >= 0.2) {
-				temp = Mathf.Lerp(temp, 0f, changeLightRate * Time.deltaTime);
-				light.intensity = temp;
+			while(lightIntensity >= 0.2) {
+				lightIntensity = Mathf.Lerp(lightIntensity, 0f, changeLightRate * Time.deltaTime);
+				light.intensity = lightIntensity;
 				yield return null;
 			}
 			light.intensity = 0;
 			playerHeadLight.GetComponent<Light>().enabled = true;
 			yield return new WaitForSeconds(dayNightRate);
-			temp = 0;
-			while (temp <= .9)
+			lightIntensity = 0;
+			while (lightIntensity <= .9)
 			{
-				temp = Mathf.Lerp(temp, 1, changeLightRate * Time.deltaTime);
-				light.intensity = temp;
-				if (!isDay && temp > .3) {
+				lightIntensity = Mathf.Lerp(lightIntensity, 1, changeLightRate * Time.deltaTime);
+				light.intensity = lightIntensity;
+				if (!isDay && lightIntensity > .3) {
 					isDay = true;
 					playerHeadLight.GetComponent<Light>().enabled = false;
 				}

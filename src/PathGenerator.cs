@@ -5,7 +5,7 @@ public class PathGenerator : MonoBehaviour
 {
 	private static PathGenerator instance;
 	public GameObject[] paths;
-	int obj, counter = 3;
+	int pathIndex, counter = 3;
 	float addFactor = 172.8f, roadLength = 57.6f;
 
 	public static PathGenerator Instance
@@ -24,13 +24,13 @@ public class PathGenerator : MonoBehaviour
 
 	public void SetPath ()
 	{
-		paths [obj].SetActive (false);
-		paths [obj].transform.position = new Vector3 (0, 0, roadLength * counter);
-		paths [obj].SetActive (true);
+		paths [pathIndex].SetActive (false);
+		paths [pathIndex].transform.position = new Vector3 (0, 0, roadLength * counter);
+		paths [pathIndex].SetActive (true);
 		counter++;
-		obj++;
-		if (obj >= paths.Length) {
-			obj = 0;
+		pathIndex++;
+		if (pathIndex >= paths.Length) {
+			pathIndex = 0;
 		}
 	}
 }

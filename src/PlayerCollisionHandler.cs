@@ -7,7 +7,7 @@ public class PlayerCollisionHandler : MonoBehaviour
     public bool isParked;
     public GameObject player;
     int rand;
-    Queue<GameObject> temp = new Queue<GameObject>();
+    Queue<GameObject> pathTriggers = new Queue<GameObject>();
 
     private void OnCollisionEnter(Collision col)
     {
@@ -42,7 +42,7 @@ public class PlayerCollisionHandler : MonoBehaviour
         }
         else if (col.gameObject.tag == "PathTrigger")
         {
-            temp.Enqueue(col.gameObject);
+            pathTriggers.Enqueue(col.gameObject);
             col.gameObject.SetActive(false);            
             PathGenerator.Instance.SetPath();
             Invoke("EnablePathTrigger",3.0f);           
@@ -50,7 +50,7 @@ public class PlayerCollisionHandler : MonoBehaviour
     }
     void EnablePathTrigger()
     {        
-        temp.Dequeue().SetActive(true);
+        pathTriggers.Dequeue().SetActive(true);
     }
 
     void FallAnim()
